@@ -82,11 +82,7 @@ namespace GALLANIX.WebServer.Controllers
                 // Creates the entity when the body omits it, so the route id has somewhere to go.
                 if (request.firewallTopology.topologyEntity == null)
                     request.firewallTopology.topologyEntity = new FWTopologyEntity();
-                // The route id is used only when the body's id is below 1. A positive id in the
-                // body takes precedence over the URL, so PUT FirewallTopology/5 with body id 7
-                // targets 7.
-                if (request.firewallTopology.topologyEntity.topologyId < 1)
-                    request.firewallTopology.topologyEntity.topologyId = topologyId;
+                request.firewallTopology.topologyEntity.topologyId = topologyId;
             }
             CVWebHandlerFirewall handlerFirewall = new CVWebHandlerFirewall();
             return Ok(handlerFirewall.ProcessRequestForFirewallTopology(request, LoggedInUserId, CurrentLocaleId));
