@@ -34,7 +34,7 @@ namespace GALLANIX.WebServer.Controllers
             Guid sessionId;
             this.WebSessionInfo.GetLoggedInUserInfo(out sessionId, out LoggedInUserId, out LoggedInUsername);
 
-            CurrentLocaleId = (int)WebSessionInfo.LocaleId;
+            CurrentLocaleId = WebSessionInfo.LocaleId;
         }
 
         [HttpGet("FirewallTopologyEligibleClientGroups")]
