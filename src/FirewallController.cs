@@ -150,7 +150,7 @@ namespace GALLANIX.WebServer.Controllers
         /// Push network configuration
         /// </summary>
         [HttpPost("PushNetworkConfiguration")]
-        public IActionResult PushNetworkConfiguration1([FromBody]PushFirewallConfigurationRequest request)
+        public IActionResult PushNetworkConfiguration([FromBody]PushFirewallConfigurationRequest request)
         {
             PushFirewallConfigurationResponse response = new PushFirewallConfigurationResponse();
             // Same error handling as PushNetworkConf, but the typed request goes to the handler's
